@@ -31,7 +31,11 @@ namespace GplTransformator
                 double minSecD = double.Parse(minSec);
                 minSecD = Math.Round((minSecD / 60) * 10, 0);
 
-                if (minSecD >= 10)
+                if (minSecD >= 10 && str == "59")
+                {
+                    outLat = outLat.Substring(0, 1) + (int.Parse(strLat.Substring(0, 2)) + 1).ToString().PadLeft(2, '0') + "000";
+                }
+                else if (minSecD >= 10)
                 {
                     outLat += (int.Parse(str) + 1).ToString().PadLeft(2, '0');
                     outLat += "0";
@@ -56,7 +60,11 @@ namespace GplTransformator
                 double minSecLonD = double.Parse(minSecLon);
                 minSecLonD = Math.Round((minSecLonD / 60) * 10, 0);
 
-                if (minSecLonD >= 10)
+                if (minSecLonD >= 10 && str == "59")
+                {
+                    outLon = outLon.Substring(0, 1) + (int.Parse(strLon.Substring(0, 3)) + 1).ToString().PadLeft(3, '0') + "000";
+                }
+                else if (minSecLonD >= 10)
                 {
                     outLon += (int.Parse(str) + 1).ToString().PadLeft(2, '0');
                     outLon += "0";
@@ -98,6 +106,12 @@ namespace GplTransformator
 
                 restMin = Math.Abs(restMin);
                 ganzeZahl = Math.Abs(ganzeZahl);
+
+                if (restMin >= 60)
+                {
+                    restMin = 0;
+                    ganzeZahl++;
+                }
 
 
 

@@ -171,6 +171,12 @@ namespace GplTransformator
                     {
                         coardinateLatStringArray[2] = "0";
                         coardinateLatStringArray[1] = (int.Parse(coardinateLatStringArray[1], CultureInfo.InvariantCulture) + 1).ToString().PadLeft(2, '0');
+
+                        if (coardinateLatStringArray[1] == "60")
+                        {
+                            coardinateLatStringArray[1] = "00";
+                            coardinateLatStringArray[0] = coardinateLatStringArray[0].Substring(0, 1) + (int.Parse(coardinateLatStringArray[0].Substring(1), CultureInfo.InvariantCulture) + 1).ToString().PadLeft(2, '0');
+                        }
                     }
                     else
                     {
@@ -192,6 +198,12 @@ namespace GplTransformator
                     {
                         coardinateLonStringArray[2] = "0";
                         coardinateLonStringArray[1] = (int.Parse(coardinateLonStringArray[1], CultureInfo.InvariantCulture) + 1).ToString().PadLeft(2, '0');
+
+                        if (coardinateLonStringArray[1] == "60")
+                        {
+                            coardinateLonStringArray[1] = "00";
+                            coardinateLonStringArray[0] = coardinateLonStringArray[0].Substring(0, 1) + (int.Parse(coardinateLonStringArray[0].Substring(1), CultureInfo.InvariantCulture) + 1).ToString().PadLeft(3, '0');
+                        }
                     }
                     else
                     {

@@ -24,9 +24,10 @@ namespace GplTransformator.Tests
                 "<gpx xmlns=\"http://www.topografix.com/GPX/1/1\"><rte>" +
                 "<rtept lat=\"52.362222\" lon=\"13.500556\"><name>eddb</name></rtept>" +
                 "<rtept lat=\"50.033333\" lon=\"8.570556\"><name>eddf</name></rtept>" +
+                "<rtept lat=\"52.999999\" lon=\"-8.999999\"><name>wp1</name></rtept>" +
                 "</rte></gpx>");
 
-            Assert.Equal("FPN/RI:F:EDDB,N52217E013300:F:EDDF,N50020E008342", new CGpxTransformer().Tansform(xDoc));
+            Assert.Equal("FPN/RI:F:EDDB,N52217E013300:F:EDDF,N50020E008342:F:WP1,N53000W009000", new CGpxTransformer().Tansform(xDoc));
         }
 
         [Fact]
@@ -37,15 +38,17 @@ namespace GplTransformator.Tests
                 "<ATCWaypoint id=\"EDDB\"><ATCWaypointType>Airport</ATCWaypointType><WorldPosition>N52° 21' 44.00\",E13° 30' 2.00\",+000157.00</WorldPosition></ATCWaypoint>" +
                 "<ATCWaypoint id=\"WP1\"><ATCWaypointType>User</ATCWaypointType><WorldPosition>N51° 5' 59.00\",E12° 57' 34.00\",+000000.00</WorldPosition></ATCWaypoint>" +
                 "<ATCWaypoint id=\"ERNAS\"><ATCWaypointType>Intersection</ATCWaypointType><WorldPosition>N50° 40' 12.00\",E9° 2' 3.00\",+000000.00</WorldPosition><ATCAirway>t161</ATCAirway></ATCWaypoint>" +
+                "<ATCWaypoint id=\"EDDH\"><ATCWaypointType>Airport</ATCWaypointType><WorldPosition>N53° 59' 58.00\",E9° 59' 59.00\",+000053.00</WorldPosition></ATCWaypoint>" +
                 "</FlightPlan.FlightPlan></SimBase.Document>");
 
-            Assert.Equal("FPN/RI:F:EDDB,N52217E013300:F:N51060E012576.T161.ERNAS,N50402E009020", new CPlnTransformer().Tansform(xDoc));
+            Assert.Equal("FPN/RI:F:EDDB,N52217E013300:F:N51060E012576.T161.ERNAS,N50402E009020:F:EDDH,N54000E010000", new CPlnTransformer().Tansform(xDoc));
         }
 
         [Fact]
         public void SkyvectorGivesIdentsCoordinatesAndAirways()
         {
             Assert.Equal("FPN/RI:F:EDDB:F:N52324E013407.T161.ERNAS:F:EDDF", new CSkyvectorTransform().Transform("EDDB 523224N0134042E T161 ERNAS EDDF"));
+            Assert.Equal("FPN/RI:F:EDDH:F:N54000E010000:F:EDDW", new CSkyvectorTransform().Transform("EDDH 535958N0095959E EDDW"));
         }
 
         [Fact]
