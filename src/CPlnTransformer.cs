@@ -56,7 +56,7 @@ namespace GplTransformator
 
         public List<CWaypoint> GetWaypointList(XDocument xDoc)
         {
-            XElement waypointtable = null; ;
+            XElement waypointtable = null;
             List<CWaypoint> waypointList = new List<CWaypoint>();
 
             string str = "";
