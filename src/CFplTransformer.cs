@@ -96,9 +96,9 @@ namespace GplTransformator
                     XElement element_type = element.Elements(aw + "type").First();
 
                     CWaypoint waypoint = new CWaypoint();
-                    waypoint.Identifiere = element_identifier.Value.ToString().Trim();
+                    waypoint.Identifiere = element_identifier.Value.Trim();
 
-                    if (element_type.Value.ToString().ToLower().StartsWith("user"))
+                    if (element_type.Value.ToLower().StartsWith("user"))
                     {
                         waypoint.isUserWaypoint = true;
                         
@@ -107,8 +107,8 @@ namespace GplTransformator
 
                         
 
-                        waypoint.coardinateLat = double.Parse(lat.Value.ToString().Trim(), CultureInfo.InvariantCulture);
-                        waypoint.coardinateLon = double.Parse(lon.Value.ToString().Trim(), CultureInfo.InvariantCulture);
+                        waypoint.coardinateLat = double.Parse(lat.Value.Trim(), CultureInfo.InvariantCulture);
+                        waypoint.coardinateLon = double.Parse(lon.Value.Trim(), CultureInfo.InvariantCulture);
                         waypointList.Add(waypoint);
 
                     }
@@ -118,8 +118,8 @@ namespace GplTransformator
                         XElement lon = element.Elements(aw + "lon").First();
                         
 
-                        waypoint.coardinateLat = double.Parse(lat.Value.ToString().Trim(), CultureInfo.InvariantCulture);
-                        waypoint.coardinateLon = double.Parse(lon.Value.ToString().Trim(), CultureInfo.InvariantCulture);
+                        waypoint.coardinateLat = double.Parse(lat.Value.Trim(), CultureInfo.InvariantCulture);
+                        waypoint.coardinateLon = double.Parse(lon.Value.Trim(), CultureInfo.InvariantCulture);
                         waypoint.isUserWaypoint = false;
                         waypointList.Add(waypoint);
                     }

@@ -77,13 +77,13 @@ namespace GplTransformator
                     XElement element_identifier = element.Elements(aw + "name").First();
            
                     CWaypoint waypoint = new CWaypoint();
-                    waypoint.Identifiere = element_identifier.Value.ToString().Trim();
+                    waypoint.Identifiere = element_identifier.Value.Trim();
 
                     XAttribute lat = element.Attribute("lat");
                     XAttribute lon = element.Attribute("lon");
 
-                    waypoint.coardinateLat = double.Parse(lat.Value.ToString().Trim(), CultureInfo.InvariantCulture);
-                    waypoint.coardinateLon = double.Parse(lon.Value.ToString().Trim(), CultureInfo.InvariantCulture);
+                    waypoint.coardinateLat = double.Parse(lat.Value.Trim(), CultureInfo.InvariantCulture);
+                    waypoint.coardinateLon = double.Parse(lon.Value.Trim(), CultureInfo.InvariantCulture);
                     waypointList.Add(waypoint);
                 }
             }

@@ -91,7 +91,7 @@ namespace GplTransformator
                     string elementAttributeValue = element.Attribute("id").Value.Trim();
 
                     XElement element_type = element.Elements(aw + "ATCWaypointType").First();
-                    string ATCWaypointType = element_type.Value.ToString().Trim().ToLower();
+                    string ATCWaypointType = element_type.Value.Trim().ToLower();
 
                     if (ATCWaypointType.StartsWith("user"))
                     {
@@ -124,7 +124,7 @@ namespace GplTransformator
 
                     XElement element_worldPosition = element.Elements(aw + "WorldPosition").First();
 
-                    string[] coardinate = element_worldPosition.Value.ToString().Trim().Split(',');
+                    string[] coardinate = element_worldPosition.Value.Trim().Split(',');
 
                     string[] coardinateLatStringArray = coardinate[0].Trim().Split(' ');
                     string[] coardinateLonStringArray = coardinate[1].Trim().Split(' ');
@@ -219,7 +219,7 @@ namespace GplTransformator
 
                     if (isAirway)
                     {
-                        waypoint.Airwayname = element_atcAirway.Value.ToString().ToUpper();
+                        waypoint.Airwayname = element_atcAirway.Value.ToUpper();
                         waypoint.isUserWaypoint = false;
                         waypoint.isAirway = true;
                         isAirway = false;
